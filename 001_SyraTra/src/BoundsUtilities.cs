@@ -1,0 +1,343 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace SyraTra
+{
+    /// <summary>
+    /// Composes one bitmap covering every monitor, writes it to disk and sets it as the wallpaper
+    /// through the Win32 SystemParametersInfo call.
+    /// </summary>
+    class BoundsUtilities
+    {
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        private static extern int SystemParametersInfo(UInt32 uiAction, UInt32 uiParam, string pvParam, UInt32 fWinIni);
+
+        /// <summary>
+        /// SPI_SETDESKWALLPAPER sets the wallpaper to the file named in pvParam. SPIF_UPDATEINIFILE
+        /// keeps the setting in the user profile.
+        /// </summary>
+        static UInt32 SPI_SETDESKWALLPAPER = 20;
+        static UInt32 SPIF_UPDATEINIFILE = 0x01;
+
+        /// <summary>
+        /// This folder must exist before a save, because Bitmap.Save does not create directories.
+        /// </summary>
+        static string BaseFilePath = "C:\\Users\\" + System.Environment.UserName + "\\Documents\\BrireTix Backgrounder Data";
+
+        public void MakeSureItIsReal(string path)
+        {
+            if (!Directory.Exists(path))
+            {
+                Directory.CreateDirectory(path);
+            }
+        }
+
+        public void SetImage(string filename)
+        {
+            SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, filename, SPIF_UPDATEINIFILE);
+        }
+
+        /// <summary>
+        /// When newBounds reaches further right, the width becomes newBounds.Right, so width 1920
+        /// with a new right of 3840 gives 3840. Height becomes newBounds.Bottom the same way. Left
+        /// and top move to newBounds' origin without changing width or height.
+        /// </summary>
+        public static Rectangle AddBounds(Rectangle sourceBounds, Rectangle newBounds)
+        {
+            if (newBounds.Right > sourceBounds.Right)
+            {
+                sourceBounds.Width += (newBounds.Right - sourceBounds.Width);
+            }
+
+            if(newBounds.Bottom > sourceBounds.Bottom)
+            {
+                sourceBounds.Height += (newBounds.Bottom - sourceBounds.Height);
+            }
+
+            if(newBounds.Left < sourceBounds.Left)
+            {
+                sourceBounds.X = newBounds.X;
+            }
+
+            if(newBounds.Top < sourceBounds.Top)
+            {
+                sourceBounds.Y = newBounds.Y;
+            }
+
+            return sourceBounds;
+        }
+
+        public static void CreateBackgroundImage(Dictionary<string, Image> imageFiles)
+        {
+            // Looking up a device name that has no key throws. A null image for the first screen
+            // returns before anything is written.
+            if (imageFiles[Screen.AllScreens[0].DeviceName] == null) return;
+            if (OSVersionInfo.Name == "Windows 8")
+            {
+                Screen secondary = null;
+                // Only the last non-primary screen is kept as the secondary.
+                for (int i = 0; i < Screen.AllScreens.Count(); i++)
+                {
+                    if (Screen.AllScreens[i].Primary)
+                    {
+                        var primary = Screen.AllScreens[i];
+                    }
+                    else
+                    {
+                        secondary = Screen.AllScreens[i];
+                    }
+                }
+                // Screen bounds are measured from the primary's top-left at (0,0), so a positive X
+                // puts the secondary to the right.
+                if (secondary.Bounds.X > 0)
+                {
+                    DrawBackgroundSecondaryRight(imageFiles);
+                }
+                else
+                {
+                    DrawBackgroundSecondaryLeft(imageFiles);
+                }
+            }
+            else
+            {
+                string exportLocation = BaseFilePath + "\\" + "DefaultBackground.bmp";
+                DualWallpaper dualWallpaper = new DualWallpaper();
+
+                Bitmap stacked = dualWallpaper.GetDualBackgrounds(imageFiles[Screen.AllScreens[0].DeviceName], imageFiles[Screen.AllScreens[1].DeviceName]);
+
+                stacked.Save(exportLocation, ImageFormat.Bmp);
+                SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, exportLocation, SPIF_UPDATEINIFILE);
+            }
+
+            
+        }
+
+        private static void DrawBackgroundSecondaryLeft(Dictionary<string, Image> imageFiles)
+        {
+            Screen primary = null;
+            Screen secondary = null;
+            
+            for (int i = 0; i < Screen.AllScreens.Count(); i++)
+            {
+                if (Screen.AllScreens[i].Primary)
+                {
+                    primary = Screen.AllScreens[i];
+                }
+                else
+                {
+                    secondary = Screen.AllScreens[i];
+                }
+            }
+
+            string exportLocation = BaseFilePath + "\\" + "DefaultBackground.bmp";
+
+            // The bitmap's (0,0) is the virtual screen's top-left corner, so each screen is
+            // shifted to keep both rectangles at non-negative positions. For example, take a
+            // 1280x1024 secondary at (-1280,-200) and a 1920x1080 primary. The secondary is drawn
+            // at (0,0) and the primary at (1280,200).
+            using (var finalImage = new Bitmap(SystemInformation.VirtualScreen.Width, SystemInformation.VirtualScreen.Height))
+            {
+                using (var g = Graphics.FromImage(finalImage))
+                {
+                    var img2 = imageFiles[secondary.DeviceName];
+
+                    RectangleF dest = new RectangleF();
+                    var secondaryRec = secondary.Bounds;
+                    if(secondary.Bounds.Y < 0)
+                    {
+                        secondaryRec.X = 0;
+                        secondaryRec.Y =  0;
+                    }
+                    else
+                    {
+                        secondaryRec.X = 0;
+                        secondaryRec.Y = secondary.Bounds.Y;
+                    }
+
+                    // Each screen is drawn into its own tile filled with the control colour, so
+                    // the margins around a centred picture show a plain fill.
+                    Bitmap testb = new Bitmap(secondaryRec.Width, secondaryRec.Height);
+
+                    var g2 = Graphics.FromImage(testb);
+                    g2.FillRectangle(SystemBrushes.Control, 0, 0, testb.Width, testb.Height);
+                    if (img2 != null) DrawImageCentered(g2, img2, new Rectangle(0, 0, testb.Width, testb.Height));
+
+                    dest = secondaryRec;
+
+                    g.DrawImage(testb, dest);
+
+                    var img1 = imageFiles[primary.DeviceName];
+
+                    dest = new RectangleF();
+                    var scaledRec = primary.Bounds;
+
+                    if (secondary.Bounds.Y < 0)
+                    {
+                        scaledRec.X = -secondary.Bounds.X;
+                        scaledRec.Y = -secondary.Bounds.Y;
+                    }
+                    else
+                    {
+                        scaledRec.X = -secondary.Bounds.X;
+                        scaledRec.Y = 0;
+                    }
+
+                    Bitmap testb2 = new Bitmap(scaledRec.Width, scaledRec.Height);
+
+                    var g3 = Graphics.FromImage(testb2);
+                    g3.FillRectangle(SystemBrushes.Control, 0, 0, testb2.Width, testb2.Height);
+                    if (img1 != null) DrawImageCentered(g3, img1, new Rectangle(0, 0, testb2.Width, testb2.Height));
+                    dest = scaledRec;
+
+                    g.DrawImage(testb2, dest);
+
+                    if (img1 != null) img1.Dispose();
+                    g3.Dispose();
+                    imageFiles = null;
+                    // The file must be complete on disk before SystemParametersInfo reads it from
+                    // this path.
+                    finalImage.Save(exportLocation, ImageFormat.Bmp);
+                    finalImage.Dispose();
+
+                    GC.Collect();
+                }
+            }
+
+            SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, exportLocation, SPIF_UPDATEINIFILE);
+        }
+
+        private static void DrawBackgroundSecondaryRight(Dictionary<string, Image> imageFiles)
+        {
+            Screen primary = null;
+            Screen secondary = null;
+
+            for (int i = 0; i < Screen.AllScreens.Count(); i++)
+            {
+                if (Screen.AllScreens[i].Primary)
+                {
+                    primary = Screen.AllScreens[i];
+                }
+                else
+                {
+                    secondary = Screen.AllScreens[i];
+                }
+            }
+
+            string exportLocation = BaseFilePath + "\\" + "DefaultBackground.bmp";
+
+            using (var finalImage = new Bitmap(SystemInformation.VirtualScreen.Width, SystemInformation.VirtualScreen.Height))
+            {
+                using (var g = Graphics.FromImage(finalImage))
+                {
+                    var img1 = imageFiles[primary.DeviceName];
+
+                    RectangleF dest = new RectangleF();
+                    // The primary is leftmost here and keeps X 0. It moves down only when the
+                    // secondary starts higher. With the secondary at (1920,-100), the primary
+                    // lands at (0,100) and the secondary at (1920,0).
+                    var primaryRec = primary.Bounds;
+                    if (secondary.Bounds.Y < 0)
+                    {
+                        primaryRec.Y = -secondary.Bounds.Y;
+                    }
+
+                    Bitmap testb2 = new Bitmap(primaryRec.Width, primaryRec.Height);
+
+                    var g3 = Graphics.FromImage(testb2);
+                    g3.FillRectangle(SystemBrushes.Control, 0, 0, testb2.Width, testb2.Height);
+                    if (img1 != null) DrawImageCentered(g3, img1, new Rectangle(0, 0, testb2.Width, testb2.Height));
+
+                    dest = primaryRec;
+                    g.DrawImage(testb2, dest);
+
+                    var img2 = imageFiles[secondary.DeviceName];
+
+                    dest = new RectangleF();
+                    var secondaryRec = secondary.Bounds;
+                    if (secondary.Bounds.Y < 0)
+                    {
+                        secondaryRec.Y  = 0;
+                    }
+                    else
+                    {
+                        secondaryRec.Y = secondary.Bounds.Y;
+                    }
+
+                    Bitmap testb = new Bitmap(secondaryRec.Width, secondaryRec.Height);
+
+                    var g2 = Graphics.FromImage(testb);
+                    g2.FillRectangle(SystemBrushes.Control, 0, 0, testb.Width, testb.Height);
+                    if (img2 != null) DrawImageCentered(g2, img2, new Rectangle(0, 0, testb.Width, testb.Height));
+                    dest = secondaryRec;
+
+                    g.DrawImage(testb, dest);
+
+                    if (img2 != null) img2.Dispose();
+                    g2.Dispose();
+                    imageFiles = null;
+                    finalImage.Save(exportLocation, ImageFormat.Bmp);
+                    finalImage.Dispose();
+
+                    GC.Collect();
+                }
+            }
+
+            SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, exportLocation, SPIF_UPDATEINIFILE);
+        }
+
+        /// <summary>
+        /// Pictures smaller than the tile in both directions are drawn at their own size and
+        /// centred. Otherwise they are scaled by the smaller ratio so they fit, and centred on the
+        /// other axis. For a 1920x1080 tile, a 1000x1000 picture lands at (460,40). A 4000x2000
+        /// picture gets ratios 0.54 and 0.48, so it becomes 1920x960 at (0,60).
+        /// </summary>
+        private static void DrawImageCentered(Graphics g, Image img, Rectangle monitorRect)
+        {
+            float ratioY = (float)monitorRect.Height / (float)img.Height;
+            float ratioX = (float)monitorRect.Width / (float)img.Width;
+
+            int newHeight = monitorRect.Height;
+            int newWidth = monitorRect.Width;
+            int newX = 0;
+            int newY = 0;
+
+
+            // A ratio of exactly 1 on either axis falls through to the scaling branches, which
+            // then scale by at most 1.
+            if (ratioY > 1 && ratioX > 1)
+            {
+                newHeight = img.Height;
+                newWidth = img.Width;
+
+                newX = (int)((monitorRect.Width - newWidth) / 2f);
+                newY = (int)((monitorRect.Height - newHeight) / 2f);
+            }
+            else if (ratioY < ratioX)
+            {
+                newWidth = (int)(img.Width * ratioY);
+                newHeight = (int)(img.Height * ratioY);
+
+                newX = (int)((monitorRect.Width - newWidth) / 2f);
+
+            }
+            else
+            {
+                newWidth = (int)(img.Width * ratioX);
+                newHeight = (int)(img.Height * ratioX);
+
+                newY = (int)((monitorRect.Height - newHeight) / 2f);
+
+            }
+            Rectangle destImage = new Rectangle(newX, newY, newWidth, newHeight);
+            g.DrawImage(img, destImage);
+        }
+    }
+
+
+}

@@ -1,0 +1,33 @@
+namespace UseFulGUI
+{
+    partial class TwistBar
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // TwistBar
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Name = "TwistBar";
+            this.Size = new System.Drawing.Size(511, 37);
+            this.ResumeLayout(false);
+        }
+
+        #endregion
+    }
+}
