@@ -11,6 +11,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using BackgroundEditor;
 using UseFulGUI;
+using WallPaper;
 
 #endregion
 
@@ -259,6 +260,7 @@ namespace SyraTra
             trackBar1.Location = new Point(1022, 429);
             trackBar1.Margin = new Padding(4);
             trackBar1.Maximum = new decimal(new int[] {60, 0, 0, 0});
+            trackBar1.Minimum = new decimal(new int[] {1, 0, 0, 0});
             trackBar1.Name = "trackBar1";
             trackBar1.Size = new Size(65, 44);
             trackBar1.TabIndex = 23;
@@ -408,8 +410,10 @@ namespace SyraTra
             BaseSinglePath = BaseFilePath + @"\SingleBackgrounds";
             BaseDualMainPath = BaseFilePath + @"\DualMainBackgrounds";
             BaseDualSecPath = BaseFilePath + @"\DualSecBackgrounds";
-            // Only the base folder is ensured here.
+            // The folders must exist before LoadImages lists them.
             MakeSureItIsReal(BaseFilePath);
+            MakeSureItIsReal(BaseDualMainPath);
+            MakeSureItIsReal(BaseDualSecPath);
 
             DualMainBackGroundPaths = new List<string>();
             DualSecBackgroundPaths = new List<string>();
@@ -1084,7 +1088,11 @@ namespace SyraTra
         {
             if (testeringBackground)
             {
-                File.Copy(BaseFilePath + "\\DefaultBackground.bmp", BaseFilePath + "\\DefaultBackgroundTEMP.bmp", true);
+                // A fresh folder has no wallpaper of its own yet, so there is nothing to back up.
+                if (File.Exists(BaseFilePath + "\\DefaultBackground.bmp"))
+                {
+                    File.Copy(BaseFilePath + "\\DefaultBackground.bmp", BaseFilePath + "\\DefaultBackgroundTEMP.bmp", true);
+                }
 
                 int sec = 1;                
 
@@ -1102,9 +1110,9 @@ namespace SyraTra
 
                 if (DualBackGrounderSettings.diffImagesMon)
                 {
-                    // Which list goes first depends on the side the secondary screen sits on,
-                    // because the two-path overload binds its first path to Screen.AllScreens[0].
-                    if (Screen.AllScreens[sec].Bounds.X < 0)
+                    // The two-path overload binds its first path to Screen.AllScreens[0], so the
+                    // main list goes first when that screen is the primary.
+                    if (mainDisplay == 0)
                     {
                         ChangeBackgroundImage(fristMonImgs.ImagePaths[currentIndex], secMonImgs.ImagePaths[currentIndex]);
                     }
@@ -1122,8 +1130,11 @@ namespace SyraTra
             }
             else
             {
-                ChangeBackgroundImage(BaseFilePath + "\\DefaultBackgroundTEMP.bmp");
-                File.Copy(BaseFilePath + "\\DefaultBackgroundTemp.bmp", BaseFilePath + "\\DefaultBackground.bmp", true);
+                if (File.Exists(BaseFilePath + "\\DefaultBackgroundTEMP.bmp"))
+                {
+                    ChangeBackgroundImage(BaseFilePath + "\\DefaultBackgroundTEMP.bmp");
+                    File.Copy(BaseFilePath + "\\DefaultBackgroundTEMP.bmp", BaseFilePath + "\\DefaultBackground.bmp", true);
+                }
                 testTimer.Enabled = false;
                 TempBack = false;
                 button4.Text = "Test Background";
@@ -1156,7 +1167,7 @@ namespace SyraTra
 
         private void removeToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            for (int i = 0; i < secMonImgs.images.Count; i++)
+            while (secMonImgs.images.Count > 0)
             {
                 secMonImgs.RemoveAt(0);
             }
@@ -1182,16 +1193,18 @@ namespace SyraTra
 
         /// <summary>
         /// File names in the folders are a bare number plus an extension, such as "7.png".
-        /// Convert.ToInt32 throws on any other stem. The secondary counter is set to the main
-        /// counter, so both folders continue numbering from the main folder's highest value. With
-        /// main files 1.jpg to 7.png, the next copy into either folder is named 8.*.
+        /// Convert.ToInt32 throws on any other stem. The secondary counter starts from the main
+        /// counter, so both folders continue numbering from the main folder's highest value, unless
+        /// the secondary folder holds a higher one. With main files 1.jpg to 7.png, the next copy
+        /// into either folder is named 8.*; with 9.png in the secondary folder, the next one there
+        /// is 10.*.
         /// </summary>
         private void getHighestPic()
         {
             foreach (string s in DualMainBackGroundPaths)
             {
                 string value = s;
-                value = value.Replace(BaseDualMainPath + @"\", "");
+                value = value.Replace(BaseDualMainPath + Path.DirectorySeparatorChar, "");
                 value = value.Remove(value.LastIndexOf("."));
 
                 if (HighestDualMainPic < Convert.ToInt32(value))
@@ -1201,6 +1214,11 @@ namespace SyraTra
             }
 
             HighestSecPic = HighestDualMainPic;
+
+            foreach (string s in DualSecBackgroundPaths)
+            {
+                HighestSecPic = Math.Max(HighestSecPic, Convert.ToInt32(Path.GetFileNameWithoutExtension(s)));
+            }
         }
 
         private void AddImagesToDualFolder(string mainPath, string secPath)

@@ -270,7 +270,7 @@ namespace TV_Guide_UF
             while (text.Contains("</" + tagName + ">"))
             {
                 string x = "";
-                x = text.Substring(text.IndexOf("<" + tagName), text.IndexOf(tagName + ">"));
+                x = text.Substring(text.IndexOf("<" + tagName), text.IndexOf(tagName + ">") - text.IndexOf("<" + tagName));
                 // Drops everything through the closing tag: "</" plus ">" is 3 characters, so for
                 // "programme" that is 12 beyond the name.
                 text = text.Substring(text.IndexOf("</" + tagName + ">") + tagName.Length + 3);

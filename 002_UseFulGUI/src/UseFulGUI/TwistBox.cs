@@ -140,7 +140,8 @@ namespace UseFulGUI
         {
             if(currentPage+1 <= NumberOfPages)
             {
-                ClearItems();
+                this.Controls.Clear();
+                currentPage++;
                 for (int i = (currentPage - 1) * 60; i < (currentPage - 1) * 60 + 60; i++)
                 {
                     if (i < items.Count)
@@ -153,9 +154,10 @@ namespace UseFulGUI
 
         public void PrePage()
         {
-            if (currentPage - 1 >= 0)
+            if (currentPage - 1 >= 1)
             {
-                ClearItems();
+                this.Controls.Clear();
+                currentPage--;
                 for (int i = (currentPage - 1) * 60; i < (currentPage - 1) * 60 + 60; i++)
                 {
 
