@@ -141,6 +141,10 @@ namespace Tests
             box.PrePage();
             box.PrePage();
             Assert.Equal(items.Take(60), box.Controls.Cast<Control>());
+
+            box.NextPage();
+            typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new PreviewKeyDownEventArgs(Keys.Left) });
+            Assert.Equal(items.Take(60), box.Controls.Cast<Control>());
         }
 
         [Fact]

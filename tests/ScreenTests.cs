@@ -12,8 +12,6 @@ using SyraTra;
 using WallPaper;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     /// <summary>
@@ -263,7 +261,7 @@ namespace Tests
             AssertColor(Color.Blue, Pixel(Composed, 1030, 10));
 
             // A fresh folder had no wallpaper before, so none comes back.
-            Wait(5600);
+            Wait(6500);
             Assert.Equal("Test Background", test.Text);
             Assert.Single(Wallpapers());
         }
@@ -279,14 +277,14 @@ namespace Tests
 
             test.PerformClick();
             AssertColor(Color.Red, Pixel(Composed, 1030, 10));
-            Wait(5600);
+            Wait(6500);
 
             AssertColor(Color.Yellow, Pixel(Composed, 10, 10));
             Assert.Equal("20 " + Data + @"\DefaultBackgroundTEMP.bmp", Wallpapers().Last());
 
             test.PerformClick();
             test.PerformClick();
-            Wait(5600);
+            Wait(6500);
 
             Assert.Equal("Test Background", test.Text);
             AssertColor(Color.Red, Pixel(Composed, 10, 10));

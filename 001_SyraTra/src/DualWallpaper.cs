@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 namespace SyraTra
@@ -14,7 +15,7 @@ namespace SyraTra
         /// </summary>
         public Bitmap GetDualBackgrounds(Image first, Image second)
         {
-            Bitmap both = new Bitmap(first.Width + second.Width, System.Math.Max(first.Height, second.Height));
+            Bitmap both = new Bitmap(first.Width + second.Width, Math.Max(first.Height, second.Height));
 
             using (Graphics g = Graphics.FromImage(both))
             {
