@@ -145,6 +145,14 @@ namespace Tests
             box.NextPage();
             typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new PreviewKeyDownEventArgs(Keys.Left) });
             Assert.Equal(items.Take(60), box.Controls.Cast<Control>());
+
+            box.NextPage();
+            box.ClearItems();
+            List<TwistBoxItem> refill = Items(70);
+            box.AddRange(refill);
+            box.NumberOfPages = 2;
+            box.NextPage();
+            Assert.Equal(refill.Skip(60), box.Controls.Cast<Control>());
         }
 
         [Fact]

@@ -193,13 +193,16 @@ namespace Tests
         public void DroppedFilesGoIntoTheSecondDisplayAndEqualListsTurnTheCaptionWhite()
         {
             Store(MainFolder, "1.png", Color.Red);
+            Store(MainFolder, "2.png", Color.Red);
             MainWindow window = Start();
             PicViewer second = Find<PicViewer>(window, "secMonImgs");
 
             DropFiles(second, Picture("x.png", Color.Blue));
+            Assert.Equal(Color.Crimson, Find<Label>(window, "label2").ForeColor);
+            Drop(second, new DataObject(new Uri(Picture("y.jpg", Color.Blue)).AbsoluteUri));
 
-            Assert.Equal(new[] { Path.Combine(SecFolder, "2.png") }, Directory.GetFiles(SecFolder));
-            Assert.Equal(1, second.Count);
+            Assert.Equal(new[] { "3.png", "4.jpg" }, Directory.GetFiles(SecFolder).Select(Path.GetFileName).OrderBy(x => x));
+            Assert.Equal(2, second.Count);
             Assert.Equal(Color.White, Find<Label>(window, "label2").ForeColor);
         }
 
@@ -315,18 +318,20 @@ namespace Tests
         }
 
         [Fact]
-        public void RemoveAllPicsEmptiesTheSecondList()
+        public void RemoveAllPicsEmptiesTheSecondListAndTurnsTheCaptionCrimson()
         {
             Store(MainFolder, "1.png", Color.Red);
+            Store(MainFolder, "2.png", Color.Red);
             Store(SecFolder, "1.png", Color.Red);
             Store(SecFolder, "2.png", Color.Blue);
-            Store(SecFolder, "3.png", Color.Green);
             MainWindow window = Start();
-            Assert.Equal(3, Find<PicViewer>(window, "secMonImgs").Count);
+            Assert.Equal(2, Find<PicViewer>(window, "secMonImgs").Count);
+            Assert.Equal(Color.White, Find<Label>(window, "label2").ForeColor);
 
             Find<Label>(window, "label2").ContextMenuStrip.Items[0].PerformClick();
 
             Assert.Equal(0, Find<PicViewer>(window, "secMonImgs").Count);
+            Assert.Equal(Color.Crimson, Find<Label>(window, "label2").ForeColor);
         }
 
         [Fact]

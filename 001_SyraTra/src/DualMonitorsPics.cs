@@ -442,6 +442,14 @@ namespace SyraTra
 
         private void ItemsChanged(object sender, EventArgs e)
         {
+            if (fristMonImgs.Count != secMonImgs.Count)
+            {
+                label2.ForeColor = Color.Crimson;
+            }
+            else
+            {
+                label2.ForeColor = Color.White;
+            }
         }
 
         #region Arguments

@@ -102,13 +102,14 @@ namespace UseFulGUI
 
         /// <summary>
         /// Empties both the backing list and the child controls, so the next item added starts
-        /// again at the top.
+        /// again at the top, and paging starts again from page 1.
         /// </summary>
         public void ClearItems()
         {
             items.Clear();
             this.Controls.Clear();
             currentY = 0;
+            currentPage = 1;
         }
 
         /// <summary>
