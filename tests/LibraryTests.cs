@@ -123,6 +123,11 @@ namespace Tests
             Assert.Single(box.Controls);
         }
 
+        static void PressKey(Control control, Keys key)
+        {
+            typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new PreviewKeyDownEventArgs(key) });
+        }
+
         [Fact]
         public void TwistBoxPagesSixtyItemsAtATimeWithinItsPages()
         {
@@ -143,8 +148,18 @@ namespace Tests
             Assert.Equal(items.Take(60), box.Controls.Cast<Control>());
 
             box.NextPage();
-            typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new PreviewKeyDownEventArgs(Keys.Left) });
+            PressKey(box, Keys.Left);
             Assert.Equal(items.Take(60), box.Controls.Cast<Control>());
+
+            // The Right key pages on without stopping the user at a message box.
+            bool interrupted = false;
+            System.Windows.Forms.Timer watch = new System.Windows.Forms.Timer { Interval = 500 };
+            watch.Tick += (sender, e) => { interrupted = true; watch.Stop(); Application.OpenForms.Cast<Form>().ToList().ForEach(x => x.Close()); };
+            watch.Start();
+            PressKey(box, Keys.Right);
+            watch.Stop();
+            Assert.False(interrupted);
+            Assert.Equal(items.Skip(60).Take(60), box.Controls.Cast<Control>());
 
             box.NextPage();
             box.ClearItems();
@@ -170,7 +185,45 @@ namespace Tests
             Assert.Equal(new[] { "Stories.", "Prizes.", "Snow." }, shows.Select(x => x.Description));
             Assert.Equal(new[] { 2, 2, 11 }, shows.Select(x => x.Channel));
             Assert.Equal(new[] { Eight, Eight.AddMinutes(30), Eight }, shows.Select(x => x.StartTime));
-            Assert.Equal(new[] { Eight.AddMinutes(30), Eight.AddMinutes(90), Eight.AddMinutes(30) }, shows.Select(x => x.EndTime));
+            Assert.Equal(new[] { Eight.AddMinutes(30), Eight.AddMinutes(60), Eight.AddMinutes(30) }, shows.Select(x => x.EndTime));
+        }
+
+        /// <summary>
+        /// Stands for the caller's thread: runs what a background worker hands back at once and
+        /// keeps the error that it throws.
+        /// </summary>
+        class CallerContext : SynchronizationContext
+        {
+            public Exception Error;
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                try
+                {
+                    d(state);
+                }
+                catch (Exception e)
+                {
+                    Error = e;
+                }
+            }
+        }
+
+        [Fact]
+        public void AMissingListingsFileIsReportedOnTheCallersThread()
+        {
+            SynchronizationContext before = SynchronizationContext.Current;
+            CallerContext caller = new CallerContext();
+            SynchronizationContext.SetSynchronizationContext(caller);
+            new XMLTV(Path.Combine(Path.GetTempPath(), "missing-listings.xml")).LookForStuff();
+            SynchronizationContext.SetSynchronizationContext(before);
+
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (caller.Error == null && DateTime.Now < end)
+            {
+                Thread.Sleep(20);
+            }
+            Assert.IsType<FileNotFoundException>(caller.Error);
         }
 
         [Fact]
@@ -193,7 +246,8 @@ namespace Tests
             XMLTV listings = new XMLTV("unused.xml");
 
             Assert.Equal(new[] { Eight, Eight.AddMinutes(30) }, times);
-            Assert.Equal(Eight.AddMinutes(120), XMLTV.ConvertToTime("20261214200000", "20261214213000", Eight)[1]);
+            Assert.Equal(Eight.AddMinutes(90), XMLTV.ConvertToTime("20261214200000", "20261214213000", Eight)[1]);
+            Assert.Equal(Eight.AddMinutes(60), XMLTV.ConvertToTime("20261214233000", "20261215003000", Eight)[1]);
             Assert.Equal(new[] { "No desc" }, listings.FindSubTags("<programme><title>News</title></programme>", "desc"));
         }
 

@@ -332,6 +332,12 @@ namespace Tests
 
             Assert.Equal(0, Find<PicViewer>(window, "secMonImgs").Count);
             Assert.Equal(Color.Crimson, Find<Label>(window, "label2").ForeColor);
+            Assert.Empty(Directory.GetFiles(SecFolder));
+
+            // Rotation with different images no longer finds the removed pictures.
+            Find<CheckBox>(window, "difImagesMon").Checked = true;
+            window.screen.changeTimer_Tick(null, null);
+            Assert.Empty(Wallpapers());
         }
 
         [Fact]
@@ -353,9 +359,12 @@ namespace Tests
         [Fact]
         public void ShuffleShowsEveryPictureOnceBeforeAnyRepeats()
         {
-            Store(MainFolder, "1.png", Color.Red);
-            Store(MainFolder, "2.png", Color.Blue);
-            Store(MainFolder, "3.png", Color.Green);
+            foreach (string storeFolder in new[] { MainFolder, SecFolder })
+            {
+                Store(storeFolder, "1.png", Color.Red);
+                Store(storeFolder, "2.png", Color.Blue);
+                Store(storeFolder, "3.png", Color.Green);
+            }
             MainWindow window = Start();
             Find<CheckBox>(window, "changeImg").Checked = true;
             Find<CheckBox>(window, "shuffle").Checked = true;
@@ -368,6 +377,13 @@ namespace Tests
             string[] shown = Wallpapers();
             Assert.Equal(3, shown.Take(3).Distinct().Count());
             Assert.Equal(3, shown.Skip(3).Distinct().Count());
+
+            // After a full round a deleted picture leaves a shorter list, and the next tick still
+            // finds one to show.
+            Select(Find<PicViewer>(window, "fristMonImgs"), 0);
+            Find<Button>(window, "button5").PerformClick();
+            Assert.True(System.Threading.Tasks.Task.Run(() => window.screen.changeTimer_Tick(null, null)).Wait(5000));
+            Assert.Equal(7, Wallpapers().Length);
         }
 
         [Fact]
@@ -402,6 +418,12 @@ namespace Tests
             window.screen.Pause(true);
             Assert.False(window.screen.changeTimer.Enabled);
             window.screen.Pause(false);
+            Assert.False(window.screen.changeTimer.Enabled);
+
+            Find<CheckBox>(window, "changeImg").Checked = true;
+            window.screen.Pause(true);
+            Assert.False(window.screen.changeTimer.Enabled);
+            window.screen.Pause(false);
             Assert.True(window.screen.changeTimer.Enabled);
         }
 
@@ -431,7 +453,7 @@ namespace Tests
             Assert.Equal(new[] { "20 picture.bmp" }, Wallpapers());
             Assert.True(Directory.Exists("made"));
             Assert.Equal(new Rectangle(0, 0, 3840, 1080), BoundsUtilities.AddBounds(new Rectangle(0, 0, 1920, 1080), new Rectangle(1920, 0, 1920, 1080)));
-            Assert.Equal(new Rectangle(-1280, 0, 1920, 1080), BoundsUtilities.AddBounds(new Rectangle(0, 0, 1920, 1080), new Rectangle(-1280, 0, 1280, 1024)));
+            Assert.Equal(new Rectangle(-1280, 0, 3200, 1080), BoundsUtilities.AddBounds(new Rectangle(0, 0, 1920, 1080), new Rectangle(-1280, 0, 1280, 1024)));
         }
 
         [Fact]

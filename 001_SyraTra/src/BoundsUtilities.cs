@@ -44,29 +44,32 @@ namespace SyraTra
         }
 
         /// <summary>
-        /// When newBounds reaches further right, the width becomes newBounds.Right, so width 1920
-        /// with a new right of 3840 gives 3840. Height becomes newBounds.Bottom the same way. Left
-        /// and top move to newBounds' origin without changing width or height.
+        /// When newBounds reaches further right, the width grows to reach newBounds.Right, so width
+        /// 1920 with a new right of 3840 gives 3840. Height grows to newBounds.Bottom the same way.
+        /// Left and top move to newBounds' origin, and width and height grow by the distance moved,
+        /// so the result covers both rectangles.
         /// </summary>
         public static Rectangle AddBounds(Rectangle sourceBounds, Rectangle newBounds)
         {
             if (newBounds.Right > sourceBounds.Right)
             {
-                sourceBounds.Width += (newBounds.Right - sourceBounds.Width);
+                sourceBounds.Width += (newBounds.Right - sourceBounds.Right);
             }
 
             if(newBounds.Bottom > sourceBounds.Bottom)
             {
-                sourceBounds.Height += (newBounds.Bottom - sourceBounds.Height);
+                sourceBounds.Height += (newBounds.Bottom - sourceBounds.Bottom);
             }
 
             if(newBounds.Left < sourceBounds.Left)
             {
+                sourceBounds.Width += sourceBounds.X - newBounds.X;
                 sourceBounds.X = newBounds.X;
             }
 
             if(newBounds.Top < sourceBounds.Top)
             {
+                sourceBounds.Height += sourceBounds.Y - newBounds.Y;
                 sourceBounds.Y = newBounds.Y;
             }
 
@@ -78,7 +81,8 @@ namespace SyraTra
             // Looking up a device name that has no key throws. A null image for the first screen
             // returns before anything is written.
             if (imageFiles[Screen.AllScreens[0].DeviceName] == null) return;
-            if (OSVersionInfo.Name == "Windows 8")
+            // With a single screen there is no secondary to place, so the picture is saved alone.
+            if (OSVersionInfo.Name == "Windows 8" && Screen.AllScreens.Length > 1)
             {
                 Screen secondary = null;
                 // Only the last non-primary screen is kept as the secondary.
@@ -109,9 +113,10 @@ namespace SyraTra
                 string exportLocation = BaseFilePath + "\\" + "DefaultBackground.bmp";
                 DualWallpaper dualWallpaper = new DualWallpaper();
 
-                Bitmap stacked = dualWallpaper.GetDualBackgrounds(imageFiles[Screen.AllScreens[0].DeviceName], imageFiles[Screen.AllScreens[1].DeviceName]);
+                Bitmap stacked = Screen.AllScreens.Length > 1 ? dualWallpaper.GetDualBackgrounds(imageFiles[Screen.AllScreens[0].DeviceName], imageFiles[Screen.AllScreens[1].DeviceName]) : new Bitmap(imageFiles[Screen.AllScreens[0].DeviceName]);
 
                 stacked.Save(exportLocation, ImageFormat.Bmp);
+                stacked.Dispose();
                 SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, exportLocation, SPIF_UPDATEINIFILE);
             }
 
@@ -199,6 +204,9 @@ namespace SyraTra
 
                     if (img1 != null) img1.Dispose();
                     g3.Dispose();
+                    g2.Dispose();
+                    testb.Dispose();
+                    testb2.Dispose();
                     imageFiles = null;
                     // The file must be complete on disk before SystemParametersInfo reads it from
                     // this path.
@@ -280,6 +288,9 @@ namespace SyraTra
 
                     if (img2 != null) img2.Dispose();
                     g2.Dispose();
+                    g3.Dispose();
+                    testb.Dispose();
+                    testb2.Dispose();
                     imageFiles = null;
                     finalImage.Save(exportLocation, ImageFormat.Bmp);
                     finalImage.Dispose();

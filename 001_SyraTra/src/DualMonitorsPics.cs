@@ -503,8 +503,8 @@ namespace SyraTra
                 if (DualBackGrounderSettings.diffImagesMon)
                 {
                     // The previews follow the physical layout: with the second screen to the right
-                    // of the primary, the main image appears in the left box.
-                    if (Screen.AllScreens[sec].Bounds.X > 0)
+                    // of the primary, or no second screen, the main image appears in the left box.
+                    if (sec >= Screen.AllScreens.Length || Screen.AllScreens[sec].Bounds.X > 0)
                     {
                         pictureBox1.BackgroundImage =
                             PicViewer.LoadImageFromFile(fristMonImgs.ImagePaths[fristMonImgs.SelectedIndices[0]]);
@@ -728,11 +728,12 @@ namespace SyraTra
         public static extern int SystemParametersInfo(int uAction, int uParam, string lpvParam, int fuWinIni);
 
         /// <summary>
-        /// Pausing stops both timers. Resuming enables both.
+        /// Pausing stops both timers. Resuming enables both, the rotation timer only while
+        /// "Change Images" is checked.
         /// </summary>
         public void Pause(bool pause)
         {
-            changeTimer.Enabled = !pause;
+            changeTimer.Enabled = !pause && changeImg.Checked;
             monTimer.Enabled = !pause;
         }
 
@@ -746,10 +747,10 @@ namespace SyraTra
                     if (shuffle.Checked)
                     {
                         // backShowns holds the indexes already shown in this shuffle round. Once
-                        // every image has been shown it is cleared, so no image repeats before all
-                        // have appeared. With three images and [2, 0] already shown, the loop
-                        // redraws until it gets 1.
-                        if (backShowns.Count == fristMonImgs.Count)
+                        // every image has been shown, or a deletion has left it as long as the list
+                        // or longer, it is cleared, so no image repeats before all have appeared.
+                        // With three images and [2, 0] already shown, the loop redraws until it gets 1.
+                        if (backShowns.Count >= fristMonImgs.Count)
                         {
                             backShowns.Clear();
                         }
@@ -804,7 +805,7 @@ namespace SyraTra
                         {
                             System.Random r = new Random();
 
-                            if (backShowns.Count == DualMainBackGroundPaths.Count)
+                            if (backShowns.Count >= DualMainBackGroundPaths.Count)
                             {
                                 backShowns.Clear();
                             }
@@ -862,15 +863,27 @@ namespace SyraTra
 
         /// <summary>
         /// Each image is resized to its screen's bounds and keyed by that screen's device name. The
-        /// first path always goes to Screen.AllScreens[0] and the second to AllScreens[1], so at
-        /// least two screens must exist.
+        /// first path always goes to Screen.AllScreens[0] and the second to AllScreens[1]; with a
+        /// single screen the second is left out.
         /// </summary>
         private void ChangeBackgroundImage(string path1, string path2)
         {
             Dictionary<string, Image> dic = new Dictionary<string, Image>();
-            dic.Add(Screen.AllScreens[0].DeviceName, ImageResize(Image.FromFile(path1), Screen.AllScreens[0].Bounds.Size.Width, Screen.AllScreens[0].Bounds.Size.Height));
-            dic.Add(Screen.AllScreens[1].DeviceName, ImageResize(Image.FromFile(path2), Screen.AllScreens[1].Bounds.Size.Width, Screen.AllScreens[1].Bounds.Size.Height));
+            using (Image image1 = Image.FromFile(path1))
+            using (Image image2 = Image.FromFile(path2))
+            {
+                dic.Add(Screen.AllScreens[0].DeviceName, ImageResize(image1, Screen.AllScreens[0].Bounds.Size.Width, Screen.AllScreens[0].Bounds.Size.Height));
+                if (Screen.AllScreens.Length > 1)
+                {
+                    dic.Add(Screen.AllScreens[1].DeviceName, ImageResize(image2, Screen.AllScreens[1].Bounds.Size.Width, Screen.AllScreens[1].Bounds.Size.Height));
+                }
+            }
             BoundsUtilities.CreateBackgroundImage(dic);
+
+            foreach (Image image in dic.Values)
+            {
+                image.Dispose();
+            }
         }
 
         /// <summary>
@@ -1179,6 +1192,14 @@ namespace SyraTra
             {
                 secMonImgs.RemoveAt(0);
             }
+
+            // The copies in the secondary folder go as well, as Delete Background does, so the
+            // pictures stay removed for rotation and the next start.
+            foreach (string path in DualSecBackgroundPaths)
+            {
+                File.Delete(path);
+            }
+            DualSecBackgroundPaths.Clear();
         }
 
         #region UGLY METHODS

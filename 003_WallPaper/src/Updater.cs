@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 namespace Wallpaper
 {
     [Serializable]
-    public class Updater
+    public class Updater : ISerializable
     {
         public int VersionNumber;
         public string FilePath;

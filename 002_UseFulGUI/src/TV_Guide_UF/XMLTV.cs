@@ -77,29 +77,31 @@ namespace TV_Guide_UF
         public XMLTV(string xmlFilePath)
         {
             worker.DoWork += new DoWorkEventHandler(ScanDoc);
+            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ScanDone);
             worker.WorkerSupportsCancellation = true;
             worker.WorkerReportsProgress = true;
             Xmlpath = xmlFilePath;
         }
 
         /// <summary>
-        /// Returns [LastTime, LastTime + 30*n minutes]. n is (|end - start| + 500) / 3000 using
-        /// integer division, with a minimum of 1. Both numbers are read from character 8 onward.
-        /// Example: 200000 and 213000 give 13500 / 3000 = 4, so the end is 120 minutes later.
+        /// Returns [LastTime, LastTime + 30*n minutes]. n is (minutes from start to end + 5) / 30
+        /// using integer division, with a minimum of 1. The hours and minutes are read from
+        /// characters 8 to 11, and an end before the start falls on the next day. Example: 200000
+        /// and 213000 are 90 minutes apart, 95 / 30 = 3, so the end is 90 minutes later.
         /// Convert.ToInt32 throws if those characters are not digits.
         /// </summary>
         public static List<DateTime> ConvertToTime(string startTime, string endTime, DateTime LastTime)
         {
             List<DateTime> timeList = new List<DateTime>();
             timeList.Add(LastTime);
-            int hoursStart = Convert.ToInt32(startTime.Substring(8));
-            int hoursEnd = Convert.ToInt32(endTime.Substring(8));
+            int hoursStart = Convert.ToInt32(startTime.Substring(8, 2)) * 60 + Convert.ToInt32(startTime.Substring(10, 2));
+            int hoursEnd = Convert.ToInt32(endTime.Substring(8, 2)) * 60 + Convert.ToInt32(endTime.Substring(10, 2));
             
-            int Placeholder = Math.Abs(hoursEnd - hoursStart) + 500;
+            int Placeholder = (hoursEnd - hoursStart + 1440) % 1440 + 5;
 
-            // Placeholder / 3000 is already an integer division, so the rounding and the later
-            // *3000/3000 leave the quotient unchanged.
-            int MinuteCount = (int)(Math.Round((decimal)(Placeholder / 3000)) * 3000) / 3000;
+            // Placeholder / 30 is already an integer division, so the rounding and the later
+            // *30/30 leave the quotient unchanged.
+            int MinuteCount = (int)(Math.Round((decimal)(Placeholder / 30)) * 30) / 30;
 
             if (MinuteCount == 0) { MinuteCount = 1; }
             DateTime EndTime = LastTime;
@@ -297,6 +299,16 @@ namespace TV_Guide_UF
             tvList = File.ReadAllText(Xmlpath);
             Done.Invoke(tvList, null);
             DocIsConverted = true;
+        }
+
+        /// <summary>
+        /// A scan that failed, such as on a missing file, throws its error again on the thread
+        /// that called LookForStuff.
+        /// </summary>
+        private void ScanDone(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+                throw e.Error;
         }
     }
 }

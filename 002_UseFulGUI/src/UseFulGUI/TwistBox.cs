@@ -69,7 +69,6 @@ namespace UseFulGUI
             if (e.KeyCode == Keys.Right)
             {
                 NextPage();
-                MessageBox.Show("NEXT PAGE");
             }
             else if (e.KeyCode == Keys.Left)
             {
@@ -84,7 +83,7 @@ namespace UseFulGUI
         /// <summary>
         /// Visibility is updated only while the thumb is being dragged; other scroll types leave it
         /// as last set. Only each control's top-left point is tested, so a control whose top lies
-        /// outside the display rectangle is hidden even when part of it would show.
+        /// outside the visible client area is hidden even when part of it would show.
         /// </summary>
         private void TwistBox_Scroll(object sender, ScrollEventArgs e)
         {
@@ -92,7 +91,7 @@ namespace UseFulGUI
             {
                 for (int i = 0; i < this.Controls.Count; i++)
                 {
-                    if (this.DisplayRectangle.Contains(this.Controls[i].Location))
+                    if (this.ClientRectangle.Contains(this.Controls[i].Location))
                         this.Controls[i].Visible = true;
                     else
                         this.Controls[i].Visible = false;
