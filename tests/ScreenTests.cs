@@ -382,7 +382,9 @@ namespace Tests
             // finds one to show.
             Select(Find<PicViewer>(window, "fristMonImgs"), 0);
             Find<Button>(window, "button5").PerformClick();
-            Assert.True(System.Threading.Tasks.Task.Run(() => window.screen.changeTimer_Tick(null, null)).Wait(5000));
+            Thread tick = new Thread(() => window.screen.changeTimer_Tick(null, null)) { IsBackground = true };
+            tick.Start();
+            Assert.True(tick.Join(5000));
             Assert.Equal(7, Wallpapers().Length);
         }
 
