@@ -22,7 +22,7 @@ namespace SyraTra
         #region Designer
 
         private IContainer components;
-        private PicViewer fristMonImgs;
+        private PicViewer firstMonImgs;
         private Label label1;
         private Label label2;
         private Button button1;
@@ -82,7 +82,7 @@ namespace SyraTra
             button5 = new Button();
             testTimer = new Timer(components);
             swapBtn = new Button();
-            fristMonImgs = new PicViewer();
+            firstMonImgs = new PicViewer();
             secMonImgs = new PicViewer();
             contextMenuStrip2.SuspendLayout();
             contextMenuStrip1.SuspendLayout();
@@ -265,7 +265,7 @@ namespace SyraTra
             trackBar1.Size = new Size(65, 44);
             trackBar1.TabIndex = 23;
             trackBar1.ValueChanged += trackBar1_Scroll;
-            trackBar1.Scroll += fristMonImgs_Scroll;
+            trackBar1.Scroll += firstMonImgs_Scroll;
 
             // button4
             button4.BackColor = Color.DimGray;
@@ -310,20 +310,20 @@ namespace SyraTra
             swapBtn.Visible = false;
             swapBtn.Click += swapBtn_Click;
 
-            // fristMonImgs
-            fristMonImgs.AllowDrop = true;
-            fristMonImgs.BackColor = Color.DimGray;
-            fristMonImgs.CurrentIndex = 0;
-            fristMonImgs.Location = new Point(110, 50);
-            fristMonImgs.Margin = new Padding(4);
-            fristMonImgs.Name = "fristMonImgs";
-            fristMonImgs.PictureSize = 120;
-            fristMonImgs.Size = new Size(255, 462);
-            fristMonImgs.TabIndex = 1;
-            fristMonImgs.UseCompatibleStateImageBehavior = false;
-            fristMonImgs.SelectedIndexChanged += fristMonImgs_SelectedIndexChanged;
-            fristMonImgs.DragDrop += fristMonImgs_DragDrop;
-            fristMonImgs.DragOver += fristMonImgs_DragOver;
+            // firstMonImgs
+            firstMonImgs.AllowDrop = true;
+            firstMonImgs.BackColor = Color.DimGray;
+            firstMonImgs.CurrentIndex = 0;
+            firstMonImgs.Location = new Point(110, 50);
+            firstMonImgs.Margin = new Padding(4);
+            firstMonImgs.Name = "firstMonImgs";
+            firstMonImgs.PictureSize = 120;
+            firstMonImgs.Size = new Size(255, 462);
+            firstMonImgs.TabIndex = 1;
+            firstMonImgs.UseCompatibleStateImageBehavior = false;
+            firstMonImgs.SelectedIndexChanged += firstMonImgs_SelectedIndexChanged;
+            firstMonImgs.DragDrop += firstMonImgs_DragDrop;
+            firstMonImgs.DragOver += firstMonImgs_DragOver;
 
             // secMonImgs
             secMonImgs.AllowDrop = true;
@@ -338,7 +338,7 @@ namespace SyraTra
             secMonImgs.UseCompatibleStateImageBehavior = false;
             secMonImgs.SelectedIndexChanged += secMonImgs_SelectedIndexChanged;
             secMonImgs.DragDrop += secMonImgs_DragDrop;
-            secMonImgs.DragOver += fristMonImgs_DragOver;
+            secMonImgs.DragOver += firstMonImgs_DragOver;
 
             // DualMonitorsPics
             AutoScaleDimensions = new SizeF(8F, 16F);
@@ -353,7 +353,7 @@ namespace SyraTra
             Controls.Add(changeImg);
             Controls.Add(label2);
             Controls.Add(difImagesMon);
-            Controls.Add(fristMonImgs);
+            Controls.Add(firstMonImgs);
             Controls.Add(pictureBox2);
             Controls.Add(shuffle);
             Controls.Add(button2);
@@ -421,9 +421,9 @@ namespace SyraTra
             Text = "More Than One Display";
 
             LoadImages();
-            fristMonImgs.IndexChanged += LineUp;
-            fristMonImgs.ImageDeleted += UnLineUp;
-            fristMonImgs.ItemsChanged += ItemsChanged;
+            firstMonImgs.IndexChanged += LineUp;
+            firstMonImgs.ImageDeleted += UnLineUp;
+            firstMonImgs.ItemsChanged += ItemsChanged;
             secMonImgs.ItemsChanged += ItemsChanged;
 
             // These stay disabled until LineUp runs for a selection.
@@ -442,7 +442,7 @@ namespace SyraTra
 
         private void ItemsChanged(object sender, EventArgs e)
         {
-            if (fristMonImgs.Count != secMonImgs.Count)
+            if (firstMonImgs.Count != secMonImgs.Count)
             {
                 label2.ForeColor = Color.Crimson;
             }
@@ -472,7 +472,7 @@ namespace SyraTra
         private int currentIndex;
         private int mainDisplay;
 
-        private void fristMonImgs_Scroll(object sender, ScrollEventArgs e)
+        private void firstMonImgs_Scroll(object sender, ScrollEventArgs e)
         {
         }
 
@@ -485,7 +485,7 @@ namespace SyraTra
         {
             try
             {
-                secMonImgs.EnsureVisible(fristMonImgs.SelectedIndices[0]);
+                secMonImgs.EnsureVisible(firstMonImgs.SelectedIndices[0]);
                 int sec = 1;
 
                 for (int i = 0; i < Screen.AllScreens.Length; i++)
@@ -507,24 +507,24 @@ namespace SyraTra
                     if (sec >= Screen.AllScreens.Length || Screen.AllScreens[sec].Bounds.X > 0)
                     {
                         pictureBox1.BackgroundImage =
-                            PicViewer.LoadImageFromFile(fristMonImgs.ImagePaths[fristMonImgs.SelectedIndices[0]]);
+                            PicViewer.LoadImageFromFile(firstMonImgs.ImagePaths[firstMonImgs.SelectedIndices[0]]);
                         pictureBox2.BackgroundImage =
-                            PicViewer.LoadImageFromFile(secMonImgs.ImagePaths[fristMonImgs.SelectedIndices[0]]);
+                            PicViewer.LoadImageFromFile(secMonImgs.ImagePaths[firstMonImgs.SelectedIndices[0]]);
                     }
                     else
                     {
                         pictureBox2.BackgroundImage =
-                            PicViewer.LoadImageFromFile(fristMonImgs.ImagePaths[fristMonImgs.SelectedIndices[0]]);
+                            PicViewer.LoadImageFromFile(firstMonImgs.ImagePaths[firstMonImgs.SelectedIndices[0]]);
                         pictureBox1.BackgroundImage =
-                            PicViewer.LoadImageFromFile(secMonImgs.ImagePaths[fristMonImgs.SelectedIndices[0]]);
+                            PicViewer.LoadImageFromFile(secMonImgs.ImagePaths[firstMonImgs.SelectedIndices[0]]);
                     }
                 }
                 else
                 {
                     pictureBox1.BackgroundImage =
-                        PicViewer.LoadImageFromFile(fristMonImgs.ImagePaths[fristMonImgs.SelectedIndices[0]]);
+                        PicViewer.LoadImageFromFile(firstMonImgs.ImagePaths[firstMonImgs.SelectedIndices[0]]);
                     pictureBox2.BackgroundImage =
-                        PicViewer.LoadImageFromFile(fristMonImgs.ImagePaths[fristMonImgs.SelectedIndices[0]]);
+                        PicViewer.LoadImageFromFile(firstMonImgs.ImagePaths[firstMonImgs.SelectedIndices[0]]);
                 }
 
                 // Reached only if every preview loaded. A failure, such as a shorter second list,
@@ -536,7 +536,7 @@ namespace SyraTra
             }
 
             // testTimer_Tick applies the images at this index.
-            currentIndex = fristMonImgs.SelectedIndices[0];
+            currentIndex = firstMonImgs.SelectedIndices[0];
 
             swapBtn.Enabled = true;
             button5.Enabled = true;
@@ -591,7 +591,7 @@ namespace SyraTra
 
             for (int i = 0; i < DualMainBackGroundPaths.Count; i++)
             {
-                fristMonImgs.AddPic(DualMainBackGroundPaths[i]);
+                firstMonImgs.AddPic(DualMainBackGroundPaths[i]);
             }
 
             for (int i = 0; i < DualSecBackgroundPaths.Count; i++)
@@ -613,7 +613,7 @@ namespace SyraTra
 
             // Crimson on the second label shows that the two lists differ in length, which blocks
             // paired rotation and deletion.
-            if (fristMonImgs.Count != secMonImgs.Count)
+            if (firstMonImgs.Count != secMonImgs.Count)
             {
                 label2.ForeColor = Color.Crimson;
             }
@@ -644,12 +644,12 @@ namespace SyraTra
                     path += tag;
 
                     AddImagesToDualFolder(list.FileNames[i], true);
-                    fristMonImgs.AddPic(path);
+                    firstMonImgs.AddPic(path);
                     DualMainBackGroundPaths.Add(path);
                 }
             }
 
-            if (fristMonImgs.Count != secMonImgs.Count)
+            if (firstMonImgs.Count != secMonImgs.Count)
             {
                 label2.ForeColor = Color.Crimson;
             }
@@ -678,7 +678,7 @@ namespace SyraTra
                 }
             }
 
-            if (fristMonImgs.Count != secMonImgs.Count)
+            if (firstMonImgs.Count != secMonImgs.Count)
             {
                 label2.ForeColor = Color.Crimson;
             }
@@ -740,7 +740,7 @@ namespace SyraTra
 
         public void changeTimer_Tick(object sender, EventArgs e)
         {
-            if (fristMonImgs.Count != 0)
+            if (firstMonImgs.Count != 0)
             {
                 if (!difImagesMon.Checked)
                 {
@@ -750,12 +750,12 @@ namespace SyraTra
                         // every image has been shown, or a deletion has left it as long as the list
                         // or longer, it is cleared, so no image repeats before all have appeared.
                         // With three images and [2, 0] already shown, the loop redraws until it gets 1.
-                        if (backShowns.Count >= fristMonImgs.Count)
+                        if (backShowns.Count >= firstMonImgs.Count)
                         {
                             backShowns.Clear();
                         }
 
-                        int r = ra.Next(0, fristMonImgs.Count);
+                        int r = ra.Next(0, firstMonImgs.Count);
                         bool @new = false;
 
                         while (!@new)
@@ -772,7 +772,7 @@ namespace SyraTra
 
                             if (!@new)
                             {
-                                r = ra.Next(0, fristMonImgs.Count);
+                                r = ra.Next(0, firstMonImgs.Count);
                             }
                         }
 
@@ -838,7 +838,7 @@ namespace SyraTra
                         {
                             ChangeBackgroundImage(DualMainBackGroundPaths[currentPic], DualSecBackgroundPaths[currentPic]);
 
-                            if (currentPic + 1 < fristMonImgs.Count)
+                            if (currentPic + 1 < firstMonImgs.Count)
                             {
                                 currentPic++;
                             }
@@ -928,7 +928,7 @@ namespace SyraTra
             secMonImgs.Enabled = difImagesMon.Checked;
         }
 
-        private void fristMonImgs_DragOver(object sender, DragEventArgs e)
+        private void firstMonImgs_DragOver(object sender, DragEventArgs e)
         {
             e.Effect = DragDropEffects.None;
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
@@ -948,7 +948,7 @@ namespace SyraTra
             }
         }
 
-        private void fristMonImgs_DragDrop(object sender, DragEventArgs e)
+        private void firstMonImgs_DragDrop(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
@@ -960,11 +960,11 @@ namespace SyraTra
                     path += tag;
 
                     AddImagesToDualFolder(file, true);
-                    fristMonImgs.AddPic(path);
+                    firstMonImgs.AddPic(path);
                     DualMainBackGroundPaths.Add(path);
                 }
 
-                if (fristMonImgs.Count != secMonImgs.Count)
+                if (firstMonImgs.Count != secMonImgs.Count)
                 {
                     label2.ForeColor = Color.Crimson;
                 }
@@ -989,12 +989,12 @@ namespace SyraTra
                         // the next drop gets the next number.
                         Client.DownloadFile(url, path);
                         HighestDualMainPic++;
-                        fristMonImgs.AddPic(path);
+                        firstMonImgs.AddPic(path);
                         DualMainBackGroundPaths.Add(path);
                     }
                 }
 
-                if (fristMonImgs.Count != secMonImgs.Count)
+                if (firstMonImgs.Count != secMonImgs.Count)
                 {
                     label2.ForeColor = Color.Crimson;
                 }
@@ -1034,7 +1034,7 @@ namespace SyraTra
         {
         }
 
-        private void fristMonImgs_SelectedIndexChanged(object sender, EventArgs e)
+        private void firstMonImgs_SelectedIndexChanged(object sender, EventArgs e)
         {
         }
 
@@ -1053,13 +1053,13 @@ namespace SyraTra
                 return;
             }
             // The paths are read before RemoveAt, while the selected index still refers to them.
-            string tempMainPath = DualMainBackGroundPaths[fristMonImgs.SelectedIndices[0]];
-            string tempSecPath = DualSecBackgroundPaths[fristMonImgs.SelectedIndices[0]];
+            string tempMainPath = DualMainBackGroundPaths[firstMonImgs.SelectedIndices[0]];
+            string tempSecPath = DualSecBackgroundPaths[firstMonImgs.SelectedIndices[0]];
 
-            DualMainBackGroundPaths.RemoveAt(fristMonImgs.SelectedIndices[0]);
-            DualSecBackgroundPaths.RemoveAt(fristMonImgs.SelectedIndices[0]);
+            DualMainBackGroundPaths.RemoveAt(firstMonImgs.SelectedIndices[0]);
+            DualSecBackgroundPaths.RemoveAt(firstMonImgs.SelectedIndices[0]);
 
-            fristMonImgs.ClearImages();
+            firstMonImgs.ClearImages();
             secMonImgs.ClearImages();
 
             File.Delete(tempMainPath);
@@ -1068,7 +1068,7 @@ namespace SyraTra
             //Add the images to the list again and display them again.
             for (int i = 0; i < DualMainBackGroundPaths.Count; i++)
             {
-                fristMonImgs.AddPic(DualMainBackGroundPaths[i]);
+                firstMonImgs.AddPic(DualMainBackGroundPaths[i]);
             }
 
             for (int i = 0; i < DualSecBackgroundPaths.Count; i++)
@@ -1077,20 +1077,20 @@ namespace SyraTra
             }
         }
 
-        private bool testeringBackground = true;
+        private bool testingBackground = true;
 
         private void button4_Click(object sender, EventArgs e)
         {
             if (TempBack)
             {
                 testTimer.Enabled = false;
-                testeringBackground = false;
+                testingBackground = false;
                 TempBack = false;
                 button4.Text = "Test Background";
             }
             else
             {
-                testeringBackground = true;
+                testingBackground = true;
                 testTimer.Enabled = true;
                 // Calling the tick directly applies the test images at once instead of after the
                 // first 5 s interval.
@@ -1107,7 +1107,7 @@ namespace SyraTra
         /// </summary>
         private void testTimer_Tick(object sender, EventArgs e)
         {
-            if (testeringBackground)
+            if (testingBackground)
             {
                 // A fresh folder has no wallpaper of its own yet, so there is nothing to back up.
                 if (File.Exists(BaseFilePath + "\\DefaultBackground.bmp"))
@@ -1135,19 +1135,19 @@ namespace SyraTra
                     // main list goes first when that screen is the primary.
                     if (mainDisplay == 0)
                     {
-                        ChangeBackgroundImage(fristMonImgs.ImagePaths[currentIndex], secMonImgs.ImagePaths[currentIndex]);
+                        ChangeBackgroundImage(firstMonImgs.ImagePaths[currentIndex], secMonImgs.ImagePaths[currentIndex]);
                     }
                     else
                     {
-                        ChangeBackgroundImage(secMonImgs.ImagePaths[currentIndex], fristMonImgs.ImagePaths[currentIndex]);
+                        ChangeBackgroundImage(secMonImgs.ImagePaths[currentIndex], firstMonImgs.ImagePaths[currentIndex]);
                     }
                 }
                 else
                 {
-                    ChangeBackgroundImage(fristMonImgs.ImagePaths[currentIndex], fristMonImgs.ImagePaths[currentIndex]);
+                    ChangeBackgroundImage(firstMonImgs.ImagePaths[currentIndex], firstMonImgs.ImagePaths[currentIndex]);
                 }
 
-                testeringBackground = false;
+                testingBackground = false;
             }
             else
             {
@@ -1300,7 +1300,7 @@ namespace SyraTra
                     DualSecBackgroundPaths.Add(path);
                 }
 
-                if (fristMonImgs.Count != secMonImgs.Count)
+                if (firstMonImgs.Count != secMonImgs.Count)
                 {
                     label2.ForeColor = Color.Crimson;
                 }

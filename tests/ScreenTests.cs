@@ -141,7 +141,7 @@ namespace Tests
 
             Assert.Equal("More Than One Display", window.Text);
             Assert.Equal(window.screen.Size, window.ClientSize);
-            PicViewer main = Find<PicViewer>(window, "fristMonImgs");
+            PicViewer main = Find<PicViewer>(window, "firstMonImgs");
             Assert.Equal(new[] { Path.Combine(MainFolder, "1.png"), Path.Combine(MainFolder, "2.png") }, main.ImagePaths);
             Assert.Equal(1, Find<PicViewer>(window, "secMonImgs").Count);
             Assert.True(Find<CheckBox>(window, "changeImg").Checked);
@@ -178,7 +178,7 @@ namespace Tests
         public void DroppedFilesAndLinksAreCopiedIntoTheMainDisplayAsTheNextNumbers()
         {
             MainWindow window = Start();
-            PicViewer main = Find<PicViewer>(window, "fristMonImgs");
+            PicViewer main = Find<PicViewer>(window, "firstMonImgs");
 
             DropFiles(main, Picture("a.png", Color.Red), Picture("b.jpg", Color.Blue));
             Drop(main, new DataObject(new Uri(Picture("c.png", Color.Green)).AbsoluteUri));
@@ -214,7 +214,7 @@ namespace Tests
             MainWindow window = Start();
 
             DropFiles(Find<PicViewer>(window, "secMonImgs"), Picture("y.png", Color.Green));
-            DropFiles(Find<PicViewer>(window, "fristMonImgs"), Picture("z.png", Color.Green));
+            DropFiles(Find<PicViewer>(window, "firstMonImgs"), Picture("z.png", Color.Green));
 
             Assert.True(File.Exists(Path.Combine(SecFolder, "5.png")));
             Assert.True(File.Exists(Path.Combine(MainFolder, "2.png")));
@@ -230,7 +230,7 @@ namespace Tests
             PictureBox right = Find<PictureBox>(window, "pictureBox2");
             Assert.False(Find<Button>(window, "button4").Enabled);
 
-            Select(Find<PicViewer>(window, "fristMonImgs"), 0);
+            Select(Find<PicViewer>(window, "firstMonImgs"), 0);
 
             AssertColor(Color.Red, ((Bitmap) left.BackgroundImage).GetPixel(5, 5));
             AssertColor(Color.Red, ((Bitmap) right.BackgroundImage).GetPixel(5, 5));
@@ -238,8 +238,8 @@ namespace Tests
             Assert.True(Find<Button>(window, "button5").Enabled);
 
             Find<CheckBox>(window, "difImagesMon").Checked = true;
-            Find<PicViewer>(window, "fristMonImgs").Items[0].Selected = false;
-            Select(Find<PicViewer>(window, "fristMonImgs"), 0);
+            Find<PicViewer>(window, "firstMonImgs").Items[0].Selected = false;
+            Select(Find<PicViewer>(window, "firstMonImgs"), 0);
 
             AssertColor(Color.Red, ((Bitmap) left.BackgroundImage).GetPixel(5, 5));
             AssertColor(Color.Blue, ((Bitmap) right.BackgroundImage).GetPixel(5, 5));
@@ -252,7 +252,7 @@ namespace Tests
             Store(SecFolder, "1.png", Color.Blue);
             MainWindow window = Start();
             Find<CheckBox>(window, "difImagesMon").Checked = true;
-            Select(Find<PicViewer>(window, "fristMonImgs"), 0);
+            Select(Find<PicViewer>(window, "firstMonImgs"), 0);
             Button test = Find<Button>(window, "button4");
 
             test.PerformClick();
@@ -275,7 +275,7 @@ namespace Tests
             Store(MainFolder, "1.png", Color.Red);
             File.Copy(Picture("earlier.png", Color.Yellow), Composed);
             MainWindow window = Start();
-            Select(Find<PicViewer>(window, "fristMonImgs"), 0);
+            Select(Find<PicViewer>(window, "firstMonImgs"), 0);
             Button test = Find<Button>(window, "button4");
 
             test.PerformClick();
@@ -300,7 +300,7 @@ namespace Tests
             Store(MainFolder, "2.png", Color.Blue);
             Store(SecFolder, "1.png", Color.Green);
             MainWindow window = Start();
-            PicViewer main = Find<PicViewer>(window, "fristMonImgs");
+            PicViewer main = Find<PicViewer>(window, "firstMonImgs");
             Select(main, 0);
 
             // Lists of different length are left alone.
@@ -380,7 +380,7 @@ namespace Tests
 
             // After a full round a deleted picture leaves a shorter list, and the next tick still
             // finds one to show.
-            Select(Find<PicViewer>(window, "fristMonImgs"), 0);
+            Select(Find<PicViewer>(window, "firstMonImgs"), 0);
             Find<Button>(window, "button5").PerformClick();
             Thread tick = new Thread(() => window.screen.changeTimer_Tick(null, null)) { IsBackground = true };
             tick.Start();
