@@ -88,11 +88,7 @@ namespace SyraTra
                 // Only the last non-primary screen is kept as the secondary.
                 for (int i = 0; i < Screen.AllScreens.Count(); i++)
                 {
-                    if (Screen.AllScreens[i].Primary)
-                    {
-                        var primary = Screen.AllScreens[i];
-                    }
-                    else
+                    if (!Screen.AllScreens[i].Primary)
                     {
                         secondary = Screen.AllScreens[i];
                     }
@@ -152,7 +148,6 @@ namespace SyraTra
                 {
                     var img2 = imageFiles[secondary.DeviceName];
 
-                    RectangleF dest = new RectangleF();
                     var secondaryRec = secondary.Bounds;
                     if(secondary.Bounds.Y < 0)
                     {
@@ -167,46 +162,42 @@ namespace SyraTra
 
                     // Each screen is drawn into its own tile filled with the control colour, so
                     // the margins around a centred picture show a plain fill.
-                    Bitmap testb = new Bitmap(secondaryRec.Width, secondaryRec.Height);
+                    Bitmap secondaryTile = new Bitmap(secondaryRec.Width, secondaryRec.Height);
 
-                    var g2 = Graphics.FromImage(testb);
-                    g2.FillRectangle(SystemBrushes.Control, 0, 0, testb.Width, testb.Height);
-                    if (img2 != null) DrawImageCentered(g2, img2, new Rectangle(0, 0, testb.Width, testb.Height));
+                    var secondaryGraphics = Graphics.FromImage(secondaryTile);
+                    secondaryGraphics.FillRectangle(SystemBrushes.Control, 0, 0, secondaryTile.Width, secondaryTile.Height);
+                    if (img2 != null) DrawImageCentered(secondaryGraphics, img2, new Rectangle(0, 0, secondaryTile.Width, secondaryTile.Height));
 
-                    dest = secondaryRec;
-
-                    g.DrawImage(testb, dest);
+                    g.DrawImage(secondaryTile, secondaryRec);
 
                     var img1 = imageFiles[primary.DeviceName];
 
-                    dest = new RectangleF();
-                    var scaledRec = primary.Bounds;
+                    var primaryRec = primary.Bounds;
 
                     if (secondary.Bounds.Y < 0)
                     {
-                        scaledRec.X = -secondary.Bounds.X;
-                        scaledRec.Y = -secondary.Bounds.Y;
+                        primaryRec.X = -secondary.Bounds.X;
+                        primaryRec.Y = -secondary.Bounds.Y;
                     }
                     else
                     {
-                        scaledRec.X = -secondary.Bounds.X;
-                        scaledRec.Y = 0;
+                        primaryRec.X = -secondary.Bounds.X;
+                        primaryRec.Y = 0;
                     }
 
-                    Bitmap testb2 = new Bitmap(scaledRec.Width, scaledRec.Height);
+                    Bitmap primaryTile = new Bitmap(primaryRec.Width, primaryRec.Height);
 
-                    var g3 = Graphics.FromImage(testb2);
-                    g3.FillRectangle(SystemBrushes.Control, 0, 0, testb2.Width, testb2.Height);
-                    if (img1 != null) DrawImageCentered(g3, img1, new Rectangle(0, 0, testb2.Width, testb2.Height));
-                    dest = scaledRec;
+                    var primaryGraphics = Graphics.FromImage(primaryTile);
+                    primaryGraphics.FillRectangle(SystemBrushes.Control, 0, 0, primaryTile.Width, primaryTile.Height);
+                    if (img1 != null) DrawImageCentered(primaryGraphics, img1, new Rectangle(0, 0, primaryTile.Width, primaryTile.Height));
 
-                    g.DrawImage(testb2, dest);
+                    g.DrawImage(primaryTile, primaryRec);
 
                     if (img1 != null) img1.Dispose();
-                    g3.Dispose();
-                    g2.Dispose();
-                    testb.Dispose();
-                    testb2.Dispose();
+                    primaryGraphics.Dispose();
+                    secondaryGraphics.Dispose();
+                    secondaryTile.Dispose();
+                    primaryTile.Dispose();
                     imageFiles = null;
                     // The file must be complete on disk before SystemParametersInfo reads it from
                     // this path.
@@ -245,7 +236,6 @@ namespace SyraTra
                 {
                     var img1 = imageFiles[primary.DeviceName];
 
-                    RectangleF dest = new RectangleF();
                     // The primary is leftmost here and keeps X 0. It moves down only when the
                     // secondary starts higher. With the secondary at (1920,-100), the primary
                     // lands at (0,100) and the secondary at (1920,0).
@@ -255,18 +245,16 @@ namespace SyraTra
                         primaryRec.Y = -secondary.Bounds.Y;
                     }
 
-                    Bitmap testb2 = new Bitmap(primaryRec.Width, primaryRec.Height);
+                    Bitmap primaryTile = new Bitmap(primaryRec.Width, primaryRec.Height);
 
-                    var g3 = Graphics.FromImage(testb2);
-                    g3.FillRectangle(SystemBrushes.Control, 0, 0, testb2.Width, testb2.Height);
-                    if (img1 != null) DrawImageCentered(g3, img1, new Rectangle(0, 0, testb2.Width, testb2.Height));
+                    var primaryGraphics = Graphics.FromImage(primaryTile);
+                    primaryGraphics.FillRectangle(SystemBrushes.Control, 0, 0, primaryTile.Width, primaryTile.Height);
+                    if (img1 != null) DrawImageCentered(primaryGraphics, img1, new Rectangle(0, 0, primaryTile.Width, primaryTile.Height));
 
-                    dest = primaryRec;
-                    g.DrawImage(testb2, dest);
+                    g.DrawImage(primaryTile, primaryRec);
 
                     var img2 = imageFiles[secondary.DeviceName];
 
-                    dest = new RectangleF();
                     var secondaryRec = secondary.Bounds;
                     if (secondary.Bounds.Y < 0)
                     {
@@ -277,20 +265,19 @@ namespace SyraTra
                         secondaryRec.Y = secondary.Bounds.Y;
                     }
 
-                    Bitmap testb = new Bitmap(secondaryRec.Width, secondaryRec.Height);
+                    Bitmap secondaryTile = new Bitmap(secondaryRec.Width, secondaryRec.Height);
 
-                    var g2 = Graphics.FromImage(testb);
-                    g2.FillRectangle(SystemBrushes.Control, 0, 0, testb.Width, testb.Height);
-                    if (img2 != null) DrawImageCentered(g2, img2, new Rectangle(0, 0, testb.Width, testb.Height));
-                    dest = secondaryRec;
+                    var secondaryGraphics = Graphics.FromImage(secondaryTile);
+                    secondaryGraphics.FillRectangle(SystemBrushes.Control, 0, 0, secondaryTile.Width, secondaryTile.Height);
+                    if (img2 != null) DrawImageCentered(secondaryGraphics, img2, new Rectangle(0, 0, secondaryTile.Width, secondaryTile.Height));
 
-                    g.DrawImage(testb, dest);
+                    g.DrawImage(secondaryTile, secondaryRec);
 
                     if (img2 != null) img2.Dispose();
-                    g2.Dispose();
-                    g3.Dispose();
-                    testb.Dispose();
-                    testb2.Dispose();
+                    secondaryGraphics.Dispose();
+                    primaryGraphics.Dispose();
+                    secondaryTile.Dispose();
+                    primaryTile.Dispose();
                     imageFiles = null;
                     finalImage.Save(exportLocation, ImageFormat.Bmp);
                     finalImage.Dispose();
@@ -310,8 +297,8 @@ namespace SyraTra
         /// </summary>
         private static void DrawImageCentered(Graphics g, Image img, Rectangle monitorRect)
         {
-            float ratioY = (float)monitorRect.Height / (float)img.Height;
-            float ratioX = (float)monitorRect.Width / (float)img.Width;
+            float ratioY = (float)monitorRect.Height / img.Height;
+            float ratioX = (float)monitorRect.Width / img.Width;
 
             int newHeight = monitorRect.Height;
             int newWidth = monitorRect.Width;
