@@ -803,7 +803,7 @@ namespace SyraTra
                     {
                         if (shuffle.Checked)
                         {
-                            System.Random r = new Random();
+                            Random r = new Random();
 
                             if (backShowns.Count >= DualMainBackGroundPaths.Count)
                             {
@@ -893,22 +893,6 @@ namespace SyraTra
         /// </summary>
         private Image ImageResize(Image image, int newWidth, int newHeight)
         {
-            int imageWidth = image.Width;
-            int imageHeight = image.Height;
-            float scaleFactor = 0;
-            float scaleWidth = 0;
-            float scaleHeight = 0;
-            scaleWidth = (float) newWidth/(float) imageWidth;
-            scaleHeight = (float) newHeight/(float) imageHeight;
-            if (scaleHeight < scaleWidth)
-            {
-                scaleFactor = scaleHeight;
-            }
-            else
-            {
-                scaleFactor = scaleWidth;
-            }
-
             Bitmap newImage = new Bitmap(newWidth, newHeight);
             Graphics grap = Graphics.FromImage(newImage);
             grap.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
@@ -1115,17 +1099,11 @@ namespace SyraTra
                     File.Copy(BaseFilePath + "\\DefaultBackground.bmp", BaseFilePath + "\\DefaultBackgroundTEMP.bmp", true);
                 }
 
-                int sec = 1;                
-
                 for (int i = 0; i < Screen.AllScreens.Length; i++)
                 {
                     if (Screen.AllScreens[i].Primary)
                     {
                         mainDisplay = i;
-                    }
-                    else
-                    {
-                        sec = i;
                     }
                 }
 
@@ -1232,8 +1210,7 @@ namespace SyraTra
         {
             foreach (string s in DualMainBackGroundPaths)
             {
-                string value = s;
-                value = value.Replace(BaseDualMainPath + Path.DirectorySeparatorChar, "");
+                string value = s.Replace(BaseDualMainPath + Path.DirectorySeparatorChar, "");
                 value = value.Remove(value.LastIndexOf("."));
 
                 if (HighestDualMainPic < Convert.ToInt32(value))
@@ -1269,7 +1246,7 @@ namespace SyraTra
         /// </summary>
         private void AddImagesToDualFolder(string mainPath, bool Main)
         {
-            string tag = mainPath.Substring(mainPath.LastIndexOf(".")); ;
+            string tag = mainPath.Substring(mainPath.LastIndexOf("."));
 
             if (Main)
             {
