@@ -94,18 +94,15 @@ namespace TV_Guide_UF
         {
             List<DateTime> timeList = new List<DateTime>();
             timeList.Add(LastTime);
-            int hoursStart = Convert.ToInt32(startTime.Substring(8, 2)) * 60 + Convert.ToInt32(startTime.Substring(10, 2));
-            int hoursEnd = Convert.ToInt32(endTime.Substring(8, 2)) * 60 + Convert.ToInt32(endTime.Substring(10, 2));
+            int minutesStart = Convert.ToInt32(startTime.Substring(8, 2)) * 60 + Convert.ToInt32(startTime.Substring(10, 2));
+            int minutesEnd = Convert.ToInt32(endTime.Substring(8, 2)) * 60 + Convert.ToInt32(endTime.Substring(10, 2));
             
-            int Placeholder = (hoursEnd - hoursStart + 1440) % 1440 + 5;
+            int Minutes = (minutesEnd - minutesStart + 1440) % 1440 + 5;
 
-            // Placeholder / 30 is already an integer division, so the rounding and the later
-            // *30/30 leave the quotient unchanged.
-            int MinuteCount = (int)(Math.Round((decimal)(Placeholder / 30)) * 30) / 30;
+            int HalfHourCount = Minutes / 30;
 
-            if (MinuteCount == 0) { MinuteCount = 1; }
-            DateTime EndTime = LastTime;
-            EndTime = EndTime.AddMinutes(MinuteCount * 30);
+            if (HalfHourCount == 0) { HalfHourCount = 1; }
+            DateTime EndTime = LastTime.AddMinutes(HalfHourCount * 30);
             timeList.Add(EndTime);
 
             return timeList;
@@ -120,54 +117,54 @@ namespace TV_Guide_UF
         {
             List<TvShow> Shows = new List<TvShow>();
 
-            List<string> mainT = FindMainTag("programme");
+            List<string> programmes = FindMainTag("programme");
 
             DateTime StartTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 20,0,0);
             int PrevChannel = 2;
             bool IsFirst = true;
-                for (int i = 0; i < mainT.Count; i++)
+                for (int i = 0; i < programmes.Count; i++)
             {
 
                 TvShow show = new TvShow();
 
-                List<string> t = FindSubTags(mainT[i], "channel");
+                List<string> pieces = FindSubTags(programmes[i], "channel");
 
-                string t1 = t[0];
+                string header = pieces[0];
                 
-                // Takes the text after t=" up to two characters before the first '+'. d does the
-                // same after p=", stopping before the second '+'.
-                string x = t1.Substring(t1.IndexOf("t=\"") + 3, (t1.IndexOf("+") - 2) - (t1.IndexOf("t=\"") + 2));
-                string  d = t1.Substring(t1.IndexOf("p=\"") + 3, (t1.IndexOf("+",t1.IndexOf("+") + 2 ) - 2) - (t1.IndexOf("p=\"") + 2));
+                // Takes the text after t=" up to two characters before the first '+'. stop does
+                // the same after p=", stopping before the second '+'.
+                string start = header.Substring(header.IndexOf("t=\"") + 3, (header.IndexOf("+") - 2) - (header.IndexOf("t=\"") + 2));
+                string  stop = header.Substring(header.IndexOf("p=\"") + 3, (header.IndexOf("+",header.IndexOf("+") + 2 ) - 2) - (header.IndexOf("p=\"") + 2));
 
                 // The channel number is the two characters after the first 'D' with underscores
                 // removed, so "7_" gives 7.
-                string m = t1.Substring((t1.IndexOf("D")+ 1), 2).Replace("_","");
+                string number = header.Substring((header.IndexOf("D")+ 1), 2).Replace("_","");
 
-                show.Channel = Convert.ToInt32(m);
+                show.Channel = Convert.ToInt32(number);
 
                 if (PrevChannel == show.Channel)
                 {
                     if (i == 0)
                     {
-                        show.StartTime = ConvertToTime(x, d, StartTime)[0];
-                        show.EndTime = ConvertToTime(x, d, StartTime)[1];
+                        show.StartTime = ConvertToTime(start, stop, StartTime)[0];
+                        show.EndTime = ConvertToTime(start, stop, StartTime)[1];
                     }
                     else
                     {
-                        show.StartTime = ConvertToTime(x, d, Shows[i - 1].EndTime)[0];
-                        show.EndTime = ConvertToTime(x, d, Shows[i - 1].EndTime)[1];
+                        show.StartTime = ConvertToTime(start, stop, Shows[i - 1].EndTime)[0];
+                        show.EndTime = ConvertToTime(start, stop, Shows[i - 1].EndTime)[1];
                     }
                 }
                 else
                 {
-                    show.StartTime = ConvertToTime(x, d, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 20, 0, 0))[0];
-                    show.EndTime = ConvertToTime(x, d, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 20, 0, 0))[1];
+                    show.StartTime = ConvertToTime(start, stop, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 20, 0, 0))[0];
+                    show.EndTime = ConvertToTime(start, stop, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 20, 0, 0))[1];
                     PrevChannel = show.Channel;
                 }
                     // FindSubTags never returns an empty list, so [0] always exists.
-                    show.ShowName = FindSubTags(mainT[i], "title")[0];
-                    show.EposiodeName = FindSubTags(mainT[i], "sub-title")[0];
-                    show.Description = FindSubTags(mainT[i], "desc")[0];
+                    show.ShowName = FindSubTags(programmes[i], "title")[0];
+                    show.EposiodeName = FindSubTags(programmes[i], "sub-title")[0];
+                    show.Description = FindSubTags(programmes[i], "desc")[0];
              
                 Shows.Add(show);
 
@@ -219,7 +216,6 @@ namespace TV_Guide_UF
         public List<string> FindSubTags(string tag, string SubTagName)
         {
             List<string> Seperators = new List<string>();
-            string main = tag;
 
             string cName = "";
             bool WhileMainIsFalse = false;
@@ -271,8 +267,7 @@ namespace TV_Guide_UF
             MainWhile = true;
             while (text.Contains("</" + tagName + ">"))
             {
-                string x = "";
-                x = text.Substring(text.IndexOf("<" + tagName), text.IndexOf(tagName + ">") - text.IndexOf("<" + tagName));
+                string x = text.Substring(text.IndexOf("<" + tagName), text.IndexOf(tagName + ">") - text.IndexOf("<" + tagName));
                 // Drops everything through the closing tag: "</" plus ">" is 3 characters, so for
                 // "programme" that is 12 beyond the name.
                 text = text.Substring(text.IndexOf("</" + tagName + ">") + tagName.Length + 3);
